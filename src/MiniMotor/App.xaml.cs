@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace MiniMotor
+{
+	public partial class App : Application
+	{
+	}
+}
