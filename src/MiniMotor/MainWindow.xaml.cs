@@ -569,7 +569,7 @@ namespace MiniMotor
 		{
 			string text = "";
 			text = comboBox.Text;
-			if (text.Length > 0)
+			if (text.Length > 0 && !_serialPort.IsOpen)
 			{
 				_serialPort.PortName = text;
 			}
@@ -601,7 +601,7 @@ namespace MiniMotor
 			}
 			catch (InvalidOperationException)
 			{
-				ComIsOpen = 0.0;
+				ComIsOpen = _serialPort.IsOpen ? 1.0 : 0.0;
 				text = "Com port InvalidOperationException, \nThe specified port on the current instance of the SerialPort is already open.";
 				MessageBox.Show(text);
 			}
