@@ -163,7 +163,7 @@ namespace MiniMotor
 
 		private void button1_Click(object sender, RoutedEventArgs e)
 		{
-			double num = double.Parse(textBox_LeftCount.Text);
+			double.TryParse(textBox_LeftCount.Text, out double num);
 			num += 1.0;
 			textBox_LeftCount.Text = num.ToString();
 			if (ComIsOpen == 1.0)
@@ -179,7 +179,7 @@ namespace MiniMotor
 
 		private void buttondown_Click(object sender, RoutedEventArgs e)
 		{
-			double num = double.Parse(textBox_LeftCount.Text);
+			double.TryParse(textBox_LeftCount.Text, out double num);
 			if (num > 0.0)
 			{
 				num -= 1.0;
@@ -198,7 +198,7 @@ namespace MiniMotor
 
 		private void button3_Click(object sender, RoutedEventArgs e)
 		{
-			double num = double.Parse(textBox_LeftCount.Text);
+			double.TryParse(textBox_LeftCount.Text, out double num);
 			num += 5.0;
 			textBox_LeftCount.Text = num.ToString();
 			if (ComIsOpen == 1.0)
@@ -214,7 +214,7 @@ namespace MiniMotor
 
 		private void button4_Click(object sender, RoutedEventArgs e)
 		{
-			double num = double.Parse(textBox_LeftCount.Text);
+			double.TryParse(textBox_LeftCount.Text, out double num);
 			if (num > 4.0)
 			{
 				num -= 5.0;
@@ -237,7 +237,7 @@ namespace MiniMotor
 
 		private void button8_Click(object sender, RoutedEventArgs e)
 		{
-			double num = double.Parse(textBox_RightCount.Text);
+			double.TryParse(textBox_RightCount.Text, out double num);
 			if (num > 4.0)
 			{
 				num -= 5.0;
@@ -260,7 +260,7 @@ namespace MiniMotor
 
 		private void button7_Click(object sender, RoutedEventArgs e)
 		{
-			double num = double.Parse(textBox_RightCount.Text);
+			double.TryParse(textBox_RightCount.Text, out double num);
 			num += 5.0;
 			textBox_RightCount.Text = num.ToString();
 			if (ComIsOpen == 1.0)
@@ -276,7 +276,7 @@ namespace MiniMotor
 
 		private void button6_Click(object sender, RoutedEventArgs e)
 		{
-			double num = double.Parse(textBox_RightCount.Text);
+			double.TryParse(textBox_RightCount.Text, out double num);
 			num += 1.0;
 			textBox_RightCount.Text = num.ToString();
 			if (ComIsOpen == 1.0)
@@ -292,7 +292,7 @@ namespace MiniMotor
 
 		private void button5_Click(object sender, RoutedEventArgs e)
 		{
-			double num = double.Parse(textBox_RightCount.Text);
+			double.TryParse(textBox_RightCount.Text, out double num);
 			if (num > 0.0)
 			{
 				num -= 1.0;
@@ -311,7 +311,7 @@ namespace MiniMotor
 
 		private void button_Dutycycle_Up_Click(object sender, RoutedEventArgs e)
 		{
-			double num = double.Parse(textBox_Dutycycle.Text);
+			double.TryParse(textBox_Dutycycle.Text, out double num);
 			if (num < 100.0)
 			{
 				num += 1.0;
@@ -330,7 +330,7 @@ namespace MiniMotor
 
 		private void button_Dutycycle_Down_Click(object sender, RoutedEventArgs e)
 		{
-			double num = double.Parse(textBox_Dutycycle.Text);
+			double.TryParse(textBox_Dutycycle.Text, out double num);
 			if (num > 0.0)
 			{
 				num -= 1.0;
@@ -349,7 +349,7 @@ namespace MiniMotor
 
 		private void button_Dutycycle_Multi_Up_Click(object sender, RoutedEventArgs e)
 		{
-			double num = double.Parse(textBox_Dutycycle.Text);
+			double.TryParse(textBox_Dutycycle.Text, out double num);
 			if (num < 96.0)
 			{
 				num += 5.0;
@@ -372,7 +372,7 @@ namespace MiniMotor
 
 		private void button_Dutycycle_Multi_Down_Click(object sender, RoutedEventArgs e)
 		{
-			double num = double.Parse(textBox_Dutycycle.Text);
+			double.TryParse(textBox_Dutycycle.Text, out double num);
 			if (num > 5.0)
 			{
 				num -= 5.0;
@@ -419,7 +419,7 @@ namespace MiniMotor
 
 		private void buttonDoubleRight_Click(object sender, RoutedEventArgs e)
 		{
-			double num = double.Parse(textBox_RightCount.Text);
+			double.TryParse(textBox_RightCount.Text, out double num);
 			num += 5.0;
 			textBox_RightCount.Text = num.ToString();
 			if (ComIsOpen == 1.0)
@@ -431,7 +431,7 @@ namespace MiniMotor
 			{
 				MessageBox.Show("The comm port is not open");
 			}
-			num = double.Parse(textBox_LeftCount.Text);
+			double.TryParse(textBox_LeftCount.Text, out num);
 			num += 5.0;
 			textBox_LeftCount.Text = num.ToString();
 			if (ComIsOpen == 1.0)
@@ -447,7 +447,7 @@ namespace MiniMotor
 
 		private void buttonDoubleLeft_Click(object sender, RoutedEventArgs e)
 		{
-			double num = double.Parse(textBox_RightCount.Text);
+			double.TryParse(textBox_RightCount.Text, out double num);
 			num += 1.0;
 			textBox_RightCount.Text = num.ToString();
 			if (ComIsOpen == 1.0)
@@ -459,7 +459,7 @@ namespace MiniMotor
 			{
 				MessageBox.Show("The comm port is not open");
 			}
-			num = double.Parse(textBox_LeftCount.Text);
+			double.TryParse(textBox_LeftCount.Text, out num);
 			num += 1.0;
 			textBox_LeftCount.Text = num.ToString();
 			if (ComIsOpen == 1.0)
@@ -475,7 +475,7 @@ namespace MiniMotor
 
 		private void buttonDoubleLeftDown_Click(object sender, RoutedEventArgs e)
 		{
-			double num = double.Parse(textBox_RightCount.Text);
+			double.TryParse(textBox_RightCount.Text, out double num);
 			if (num > 0.0)
 			{
 				num -= 1.0;
@@ -494,7 +494,7 @@ namespace MiniMotor
 			{
 				MessageBox.Show("The comm port is not open");
 			}
-			num = double.Parse(textBox_LeftCount.Text);
+			double.TryParse(textBox_LeftCount.Text, out num);
 			if (num > 0.0)
 			{
 				num -= 1.0;
@@ -517,7 +517,7 @@ namespace MiniMotor
 
 		private void buttonDoubleRightDown_Click(object sender, RoutedEventArgs e)
 		{
-			double num = double.Parse(textBox_RightCount.Text);
+			double.TryParse(textBox_RightCount.Text, out double num);
 			if (num > 4.0)
 			{
 				num -= 5.0;
@@ -536,7 +536,7 @@ namespace MiniMotor
 			{
 				MessageBox.Show("The comm port is not open");
 			}
-			num = double.Parse(textBox_LeftCount.Text);
+			double.TryParse(textBox_LeftCount.Text, out num);
 			if (num > 4.0)
 			{
 				num -= 5.0;
@@ -664,7 +664,7 @@ namespace MiniMotor
 			System.Windows.Input.MouseButtonState xButton2 = e.XButton2;
 			if (xButton1.Equals(System.Windows.Input.MouseButtonState.Pressed))
 			{
-				double num = double.Parse(textBox_RightCount.Text);
+				double.TryParse(textBox_RightCount.Text, out double num);
 				if (num > 4.0)
 				{
 					num -= 5.0;
@@ -683,7 +683,7 @@ namespace MiniMotor
 				{
 					MessageBox.Show("The comm port is not open");
 				}
-				num = double.Parse(textBox_LeftCount.Text);
+				double.TryParse(textBox_LeftCount.Text, out num);
 				if (num > 4.0)
 				{
 					num -= 5.0;
@@ -705,7 +705,7 @@ namespace MiniMotor
 			}
 			if (xButton2.Equals(System.Windows.Input.MouseButtonState.Pressed))
 			{
-				double num = double.Parse(textBox_RightCount.Text);
+				double.TryParse(textBox_RightCount.Text, out double num);
 				num += 5.0;
 				textBox_RightCount.Text = num.ToString();
 				if (ComIsOpen == 1.0)
@@ -717,7 +717,7 @@ namespace MiniMotor
 				{
 					MessageBox.Show("The comm port is not open");
 				}
-				num = double.Parse(textBox_LeftCount.Text);
+				double.TryParse(textBox_LeftCount.Text, out num);
 				num += 5.0;
 				textBox_LeftCount.Text = num.ToString();
 				if (ComIsOpen == 1.0)
