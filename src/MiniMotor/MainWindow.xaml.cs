@@ -567,8 +567,7 @@ namespace MiniMotor
 
 		private void buttonOpenPort_Click(object sender, RoutedEventArgs e)
 		{
-			string text = "";
-			text = comboBox.Text;
+			string text = comboBox.Text;
 			if (text.Length > 0 && !_serialPort.IsOpen)
 			{
 				_serialPort.PortName = text;
@@ -648,7 +647,6 @@ namespace MiniMotor
 					ComIsOpen = 0.0;
 				}
 				string text = comboBox.Items[selectedIndex].ToString();
-				text = comboBox.Items[selectedIndex].ToString();
 				if (text.Length > 0)
 				{
 					_serialPort.PortName = text;
