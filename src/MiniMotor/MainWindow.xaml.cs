@@ -658,9 +658,7 @@ namespace MiniMotor
 
 		private void Window_MouseDown(object sender, MouseButtonEventArgs e)
 		{
-			System.Windows.Input.MouseButtonState xButton1 = e.XButton1;
-			System.Windows.Input.MouseButtonState xButton2 = e.XButton2;
-			if (xButton1.Equals(System.Windows.Input.MouseButtonState.Pressed))
+			if (e.XButton1 == MouseButtonState.Pressed)
 			{
 				double.TryParse(textBox_RightCount.Text, out double num);
 				if (num > 4.0)
@@ -701,7 +699,7 @@ namespace MiniMotor
 					MessageBox.Show("The comm port is not open");
 				}
 			}
-			if (xButton2.Equals(System.Windows.Input.MouseButtonState.Pressed))
+			if (e.XButton2 == MouseButtonState.Pressed)
 			{
 				double.TryParse(textBox_RightCount.Text, out double num);
 				num += 5.0;
