@@ -17,7 +17,7 @@ namespace MiniMotor
 		public MainWindow()
 		{
 			InitializeComponent();
-			base.Closed += delegate
+			Closed += delegate
 			{
 				if (ComIsOpen == 1.0)
 				{
